@@ -1,0 +1,80 @@
+using System;
+using System.IO;
+using FOMS_commons;
+using FOMS_commons.Interfaces;
+using Xunit;
+
+public class Point : IBinaryStored
+{
+    public int X;
+    public string Label;
+
+    public void WriteBinary(BinaryWriter writer) { writer.Write(X); writer.Write(Label); }
+    public void ReadBinary(BinaryReader reader) { X = reader.ReadInt32(); Label = reader.ReadString(); }
+}
+
+public class FileStreamListTests
+{
+    static Point P(int x) => new Point { X = x, Label = "p" + x };
+
+    // The list supports no indexer or CopyTo, so its items are read only through foreach.
+    static int[] Xs(FileStreamList<Point> list) { var xs = new System.Collections.Generic.List<int>(); foreach (Point p in list) xs.Add(p.X); return xs.ToArray(); }
+
+    static string[] TempFiles(string name) => Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*." + name + ".tmp");
+
+    [Fact]
+    public void StoresItemsInOrderAndDeletesItsFileOnDispose()
+    {
+        var list = new FileStreamList<Point>("roundtrip");
+        list.Add(P(1));
+        list.AddRange(new[] { P(2), P(3) });
+        Assert.Equal(3, list.Count);
+        Assert.Single(TempFiles("roundtrip"));
+        var labels = new System.Collections.Generic.List<string>();
+        foreach (Point p in list) labels.Add(p.Label);
+        Assert.Equal(new[] { "p1", "p2", "p3" }, labels);
+        Assert.Equal(new[] { 1, 2, 3 }, Xs(list));
+
+        list.Dispose();
+        Assert.Empty(TempFiles("roundtrip"));
+    }
+
+    [Fact]
+    public void AddAfterPartialEnumerationAppends()
+    {
+        using (var list = new FileStreamList<Point>("partial"))
+        {
+            list.AddRange(new[] { P(1), P(2), P(3) });
+            foreach (Point p in list) { Assert.Equal(1, p.X); break; }
+            list.Add(P(4));
+            Assert.Equal(new[] { 1, 2, 3, 4 }, Xs(list));
+        }
+    }
+
+    [Fact]
+    public void ClearEmptiesTheList()
+    {
+        using (var list = new FileStreamList<Point>("clear"))
+        {
+            list.AddRange(new[] { P(1), P(2) });
+            list.Clear();
+            Assert.Equal(0, list.Count);
+            Assert.Empty(Xs(list));
+            list.Add(P(5));
+            Assert.Equal(new[] { 5 }, Xs(list));
+        }
+    }
+
+    [Fact]
+    public void UnsupportedMembersThrow()
+    {
+        using (var list = new FileStreamList<Point>("unsupported"))
+        {
+            Assert.Throws<NotSupportedException>(() => list[0]);
+            Assert.Throws<NotSupportedException>(() => list.Contains(P(1)));
+            Assert.Throws<NotSupportedException>(() => list.Remove(P(1)));
+            Assert.Throws<NotSupportedException>(() => list.Insert(0, P(1)));
+            Assert.Throws<NotSupportedException>(() => list.IndexOf(P(1)));
+        }
+    }
+}
