@@ -1,5 +1,10 @@
 using System;
 using System.IO;
+using System.Xml;
+using DBStructure;
+using SchemaXml;
+using VCLib.Expressions;
+using Views;
 using FOMS_commons;
 using FOMS_commons.Interfaces;
 
@@ -15,8 +20,58 @@ class Person : IBinaryStored
 
 static class Program
 {
+    static RelationSpec Table(string name) { return new RelationSpec { Name = name, Owner = "dbo" }; }
+
+    static T Item<T>(T item, RelationSpec table, string column) where T : SchemaItem
+    {
+        item.Mapping.Table = table;
+        item.Mapping.ColumnName = column;
+        return item;
+    }
+
     static void Main()
     {
+        Console.WriteLine("== 001 DBStructure: schema-update XML and views ==");
+        RelationSpec persons = Table("PERSONS"), documents = Table("DOCUMENTS"), invoices = Table("INVOICES");
+        var person = new EntityDefinition { Name = "Person" };
+        person.Mapping.Table = persons;
+        person.IdAttribute = Item(new ColumnDefinition { Name = "Id", DataType = "int", PrimaryKey = true, Identity = true }, persons, "ID");
+        person.Attributes.Add(person.IdAttribute);
+        person.Attributes.Add(Item(new ColumnDefinition { Name = "FullName", DataType = "varchar", Length = 80, Required = true }, persons, "FULL_NAME"));
+
+        var document = new EntityDefinition { Name = "Document" };
+        document.Mapping.Table = documents;
+        document.IdAttribute = Item(new ColumnDefinition { Name = "Id", DataType = "int", PrimaryKey = true, Identity = true }, documents, "ID");
+        var status = Item(new ColumnDefinition { Name = "Status", DataType = "varchar", Length = 30 }, documents, "STATUS_ID");
+        status.Mapping.RefTable = Table("STATUSES");
+        document.Attributes.Add(document.IdAttribute);
+        document.Attributes.Add(Item(new ColumnDefinition { Name = "Amount", DataType = "decimal" }, documents, "AMOUNT"));
+        document.Attributes.Add(status);
+        document.Attributes.Add(Item(new ForeignKeyColumn { Name = "Author", Target = person, Required = true }, documents, "AUTHOR_ID"));
+
+        var invoice = new EntityDefinition { Name = "Invoice", Base = document, IdAttribute = document.IdAttribute };
+        invoice.Mapping.Table = invoices;
+        invoice.Attributes.Add(Item(new ColumnDefinition { Name = "Number", DataType = "char", Length = 12 }, invoices, "NUMBER"));
+
+        var model = new VCLib.Model();
+        model.Entities.AddRange(new[] { person, document, invoice });
+        VCLib.Model.Current = model;
+
+        Console.WriteLine("Create tables of Document:");
+        Print(SchemaUpdateBuilder.BuildCreateTableXml("Document"));
+        Console.WriteLine("Add attribute Document.Amount:");
+        Print(SchemaUpdateBuilder.BuildSingleUpdateXml("Document", "Amount", AttributeUpdType.AddAttribute));
+        Console.WriteLine("Drop attributes Document.Author and Document.Amount:");
+        Print(SchemaUpdateBuilder.BuildMultiUpdateXml("Document", new[] { "Author", "Amount" }, AttributeUpdType.DropAttribute));
+
+        var xml = new XmlDocument();
+        var view = new ViewNode { Name = "ActiveDocuments", Text = "SELECT * FROM dbo.DOCUMENTS WHERE STATUS_ID = 1" };
+        XmlNode written = view.ToXmlNode(xml);
+        ViewNode read = ViewNode.FromXmlNode(written);
+        Console.WriteLine("View written: " + written.OuterXml);
+        Console.WriteLine("View read back: " + read.Name + " / " + read.Text + "; equal: " + view.IsEqualTo(read));
+        Console.WriteLine();
+
         Console.WriteLine("== 004 FOMScommons: FileStreamList ==");
         using (var people = new FileStreamList<Person>("people"))
         {
@@ -31,5 +86,13 @@ static class Program
             catch (NotSupportedException) { Console.WriteLine("Indexer: not supported"); }
         }
         Console.WriteLine("Temp files left: " + Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.people.tmp").Length);
+    }
+
+    static void Print(XmlDocument document)
+    {
+        var settings = new XmlWriterSettings { Indent = true, OmitXmlDeclaration = true };
+        using (var writer = XmlWriter.Create(Console.Out, settings))
+            document.Save(writer);
+        Console.WriteLine();
     }
 }

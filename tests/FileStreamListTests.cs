@@ -58,7 +58,8 @@ public class FileStreamListTests
         {
             list.AddRange(new[] { P(1), P(2) });
             list.Clear();
-            Assert.Equal(0, list.Count);
+            int count = list.Count;
+            Assert.Equal(0, count);
             Assert.Empty(Xs(list));
             list.Add(P(5));
             Assert.Equal(new[] { 5 }, Xs(list));

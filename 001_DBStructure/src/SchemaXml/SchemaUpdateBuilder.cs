@@ -4,7 +4,7 @@ namespace SchemaXml {
     using System.Collections.Generic;
     using System.Xml;
     using VCLib.Expressions;
-    public static class SchemaUpdateBuilder {
+    public static partial class SchemaUpdateBuilder {
         public static System.Xml.XmlDocument BuildCreateTableXml(string entityName) {
             SchemaContainer container = new SchemaContainer();
             SchemaNode node = new SchemaNode();
