@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Xml;
 using DBStructure;
+using FiasClient;
 using SchemaXml;
 using VCLib.Expressions;
 using Views;
@@ -70,6 +71,23 @@ static class Program
         ViewNode read = ViewNode.FromXmlNode(written);
         Console.WriteLine("View written: " + written.OuterXml);
         Console.WriteLine("View read back: " + read.Name + " / " + read.Text + "; equal: " + view.IsEqualTo(read));
+        Console.WriteLine();
+
+        Console.WriteLine("== 002 FiasClient: the module's hooks, called as the host calls them ==");
+        var runtime = new VirtualCanvas.Expressions.Runtime();
+        var module = new FiasClientModule(new VirtualCanvas.Common.ModuleStarter(runtime));
+        module.OnPreServiceManagerInit();
+        module.RegisterCommands();
+        module.OnStart();
+        module.OnPause();
+        module.OnStop();
+        Console.WriteLine("ProductName: " + module.ProductName);
+        foreach (string key in new[] { VirtualCanvas.Definitions.Variables.CommandUIHandler,
+            VirtualCanvas.Expressions.MetaExpressions.ApplicationVariables.PropertyRenderingInformation,
+            VirtualCanvas.Expressions.MetaExpressions.ApplicationVariables.SymbolRenderingInformation })
+            Console.WriteLine("  " + key + " = " + runtime.StorageGetValue(key) + " (" + runtime.StorageGetType(key).Name + ")");
+        var handler = (FIAS.Client.FIASClientCommandUIHandler)runtime.StorageGetValue(VirtualCanvas.Definitions.Variables.CommandUIHandler);
+        Console.WriteLine("Handler tied to this module: " + (handler.Module == module));
         Console.WriteLine();
 
         Console.WriteLine("== 004 FOMScommons: FileStreamList ==");
