@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+using Changesets;
 using System.Xml;
 using DBStructure;
 using FiasClient;
@@ -54,7 +56,7 @@ static class Program
         invoice.Mapping.Table = invoices;
         invoice.Attributes.Add(Item(new ColumnDefinition { Name = "Number", DataType = "char", Length = 12 }, invoices, "NUMBER"));
 
-        var model = new VCLib.Model();
+        var model = new Models.EntityModel();
         model.Entities.AddRange(new[] { person, document, invoice });
         VCLib.Model.Current = model;
 
@@ -88,6 +90,26 @@ static class Program
             Console.WriteLine("  " + key + " = " + runtime.StorageGetValue(key) + " (" + runtime.StorageGetType(key).Name + ")");
         var handler = (FIAS.Client.FIASClientCommandUIHandler)runtime.StorageGetValue(VirtualCanvas.Definitions.Variables.CommandUIHandler);
         Console.WriteLine("Handler tied to this module: " + (handler.Module == module));
+        Console.WriteLine();
+
+        Console.WriteLine("== 003 Changesets: commands and records ==");
+        var commands = new b20f4e5d375747b9acb9c290e70498fb.__n98a0415e9bf074057835bfa8();
+        var changesets = new ChangesetRecord();
+        changesets.AddCommands(commands, null, "view", new f6fd243b49394dd8b7d3f8ef8e61a147.ce80787a4ca44d17a19f60d297a215bc());
+        foreach (var command in commands)
+            Console.WriteLine("  " + command.Name + " \"" + command.Caption + "\" flags " + command.FirstFlag + "/" + command.SecondFlag + ", icon " + command.Icon.Width + "x" + command.Icon.Height);
+        var od = new __nb22cb92a81eebf0798832c86.a9ffa55cbfee40969e1aa9b2fb0e93a6 { DataName = "CHANGESETS" };
+        var record = changesets.MakeRecord(od, new __n03e1d9dac2266e3add769ef0.__n6483437813e894fda3bd398c(), 42);
+        var copy = ((ChangesetRecord)record).Copy();
+        Console.WriteLine("Made: " + record.GetType().Name + " " + record.DataName + " #" + record.Key + "; copy: " + copy.GetType().Name + " " + copy.DataName);
+        var formatter = new BinaryFormatter();
+        using (var stream = new MemoryStream())
+        {
+            formatter.Serialize(stream, record);
+            stream.Position = 0;
+            var back = (ChangesetRecord)formatter.Deserialize(stream);
+            Console.WriteLine("Serialized and read back: " + back.DataName + " #" + back.Key);
+        }
         Console.WriteLine();
 
         Console.WriteLine("== 004 FOMScommons: FileStreamList ==");

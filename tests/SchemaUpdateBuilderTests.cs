@@ -46,7 +46,7 @@ public class SchemaUpdateBuilderTests
         });
         var invoice = Entity("Invoice", Invoices, document);
         invoice.Attributes.Add(Item(new ColumnDefinition { Name = "Number", DataType = "char", Length = 12 }, Invoices, "NUMBER"));
-        var model = new VCLib.Model();
+        var model = new Models.EntityModel();
         model.Entities.AddRange(new[] { person, document, invoice });
         VCLib.Model.Current = model;
     }
