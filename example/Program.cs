@@ -1,15 +1,15 @@
 using System;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
-using Changesets;
 using System.Xml;
+using Changesets;
 using DBStructure;
 using FiasClient;
+using FOMS_commons;
+using FOMS_commons.Interfaces;
 using SchemaXml;
 using VCLib.Expressions;
 using Views;
-using FOMS_commons;
-using FOMS_commons.Interfaces;
 
 // A caller's record that the file-backed list stores.
 class Person : IBinaryStored

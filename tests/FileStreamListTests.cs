@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using FOMS_commons;
 using FOMS_commons.Interfaces;
@@ -18,7 +19,9 @@ public class FileStreamListTests
     static Point P(int x) => new Point { X = x, Label = "p" + x };
 
     // The list supports no indexer or CopyTo, so its items are read only through foreach.
-    static int[] Xs(FileStreamList<Point> list) { var xs = new System.Collections.Generic.List<int>(); foreach (Point p in list) xs.Add(p.X); return xs.ToArray(); }
+    static List<T> Read<T>(FileStreamList<Point> list, Func<Point, T> field) { var values = new List<T>(); foreach (Point p in list) values.Add(field(p)); return values; }
+
+    static List<int> Xs(FileStreamList<Point> list) => Read(list, p => p.X);
 
     static string[] TempFiles(string name) => Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*." + name + ".tmp");
 
@@ -30,9 +33,7 @@ public class FileStreamListTests
         list.AddRange(new[] { P(2), P(3) });
         Assert.Equal(3, list.Count);
         Assert.Single(TempFiles("roundtrip"));
-        var labels = new System.Collections.Generic.List<string>();
-        foreach (Point p in list) labels.Add(p.Label);
-        Assert.Equal(new[] { "p1", "p2", "p3" }, labels);
+        Assert.Equal(new[] { "p1", "p2", "p3" }, Read(list, p => p.Label));
         Assert.Equal(new[] { 1, 2, 3 }, Xs(list));
 
         list.Dispose();

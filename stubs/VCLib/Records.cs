@@ -12,8 +12,10 @@ namespace __na958f3cba9bd86a1e31bf5e3
     {
         public string DataName;
         public object Key;
-        [NonSerialized] public __nb22cb92a81eebf0798832c86.a9ffa55cbfee40969e1aa9b2fb0e93a6 Descriptor;
-        [NonSerialized] public __n03e1d9dac2266e3add769ef0.__n6483437813e894fda3bd398c Apartment;
+        // Only the data name and the key are serialized (GetObjectData); the descriptor and the
+        // apartment belong to the running host.
+        public __nb22cb92a81eebf0798832c86.a9ffa55cbfee40969e1aa9b2fb0e93a6 Descriptor;
+        public __n03e1d9dac2266e3add769ef0.__n6483437813e894fda3bd398c Apartment;
 
         public f061bb15840b4eeab5f0cca94424415c() {}
 
