@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization;
 using FOMS_commons;
 using FOMS_commons.Interfaces;
 using Xunit;
@@ -78,5 +80,16 @@ public class FileStreamListTests
             Assert.Throws<NotSupportedException>(() => list.Insert(0, P(1)));
             Assert.Throws<NotSupportedException>(() => list.IndexOf(P(1)));
         }
+    }
+
+    [Fact]
+    public void FinalizerOfAListWhoseFileWasNotCreatedDoesNotThrow()
+    {
+        Assert.Throws<DirectoryNotFoundException>(() => new FileStreamList<Point>("missing/folder"));
+        // The test host ignores a finalizer's exception, so the finalizer is called here on the state
+        // that the failed constructor leaves behind: no stream.
+        var list = (FileStreamList<Point>)FormatterServices.GetUninitializedObject(typeof(FileStreamList<Point>));
+        GC.SuppressFinalize(list);
+        typeof(FileStreamList<Point>).GetMethod("Finalize", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, null);
     }
 }

@@ -29,9 +29,9 @@ namespace FOMS_commons
         /// </summary>
         ~FileStreamList()
         {
-            ApplicationTracer.Log(typeof(FileStreamList<T>), "~FileStreamList", Path.GetFileName(stream.Name), 10);
+            ApplicationTracer.Log(typeof(FileStreamList<T>), "~FileStreamList", Path.GetFileName(stream?.Name), 10);
 
-            if (disposed)
+            if (disposed || stream == null)
                 return;
             Dispose();
         }
