@@ -8,13 +8,13 @@ namespace SchemaXml {
         public static System.Xml.XmlDocument BuildCreateTableXml(string entityName) {
             SchemaContainer container = new SchemaContainer();
             SchemaNode node = new SchemaNode();
-            SingletonHolders.ServiceHolder057.Add(container.Nodes, node);
-            SingletonHolders.TableChangeWriter.Append(node, SingletonHolders.ModelLookup.FindEntity(SingletonHolders.ServiceHolder068.GetModel(), entityName));
-            return SingletonHolders.ServiceHolder012.ToXmlDocument(container);
+            SingletonHolders.ListAccessor.Add(container.Nodes, node);
+            SingletonHolders.TableChangeWriter.Append(node, SingletonHolders.ModelLookup.FindEntity(SingletonHolders.ModelAccessor.GetModel(), entityName));
+            return SingletonHolders.DocumentWriter.ToXmlDocument(container);
         }
         
         public static void AppendTableChanges(SchemaNode node, EntityDefinition entity) {
-            if (SingletonHolders.ServiceHolder047.IsTableEntity(entity)) {
+            if (SingletonHolders.EntityAccessor.IsTableEntity(entity)) {
                 ColumnDefinition idAttribute;
                 TableSchema table;
                 ColumnSchema idColumn;
@@ -22,60 +22,60 @@ namespace SchemaXml {
                 // the link to its base; a root entity, or one without a mapped table, skips this
                 // step.
                 if (((SingletonHolders.EntityAccessor.GetBaseEntity(entity) != null) 
-                            && (SingletonHolders.ServiceHolder010.IsEmpty(SingletonHolders.MappingAccessor.GetTable(SingletonHolders.EntityMappingAccessor.GetMapping(entity))) != true))) {
+                            && (SingletonHolders.RelationAccessor.IsEmpty(SingletonHolders.MappingAccessor.GetTable(SingletonHolders.EntityMappingAccessor.GetMapping(entity))) != true))) {
                     // When the derived entity shares its base's table there is nothing to add,
                     // since the id column already lives in that table. A separate table instead
                     // gets its own copy of the base id column.
-                    if (SingletonHolders.ServiceHolder093.Differ(SingletonHolders.ServiceHolder100.GetFullName(SingletonHolders.MappingAccessor.GetTable(SingletonHolders.EntityMappingAccessor.GetMapping(entity))), SingletonHolders.ServiceHolder100.GetFullName(SingletonHolders.MappingAccessor.GetTable(SingletonHolders.EntityMappingAccessor.GetMapping(SingletonHolders.EntityAccessor.GetBaseEntity(entity)))))) {
+                    if (SingletonHolders.TextComparer.Differ(SingletonHolders.RelationAccessor.GetFullName(SingletonHolders.MappingAccessor.GetTable(SingletonHolders.EntityMappingAccessor.GetMapping(entity))), SingletonHolders.RelationAccessor.GetFullName(SingletonHolders.MappingAccessor.GetTable(SingletonHolders.EntityMappingAccessor.GetMapping(SingletonHolders.EntityAccessor.GetBaseEntity(entity)))))) {
                         idAttribute = SingletonHolders.KeyAccessor.GetIdAttribute(entity);
                         table = SingletonHolders.TableFinder.GetOrAddTable(node, SingletonHolders.MappingAccessor.GetTable(SingletonHolders.EntityMappingAccessor.GetMapping(entity)));
                         // The id column is added only if the table does not already have a column
                         // with that name, so building twice into the same node does not duplicate
                         // it.
-                        if ((SingletonHolders.ServiceHolder050.FindColumn(table, SingletonHolders.ServiceHolder072.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(idAttribute))) == null)) {
-                            idColumn = new ColumnSchema(SingletonHolders.ServiceHolder072.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(idAttribute)), SingletonHolders.ServiceHolder036.GetDataType(idAttribute), false, null, false);
+                        if ((SingletonHolders.TableAccessor.FindColumn(table, SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(idAttribute))) == null)) {
+                            idColumn = new ColumnSchema(SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(idAttribute)), SingletonHolders.AttributeAccessor.GetDataType(idAttribute), false, null, false);
                             SingletonHolders.ColumnSettings.Apply(idColumn, idAttribute);
                             // The key is set before the column is added to the table; both refer
                             // to the same column object, and the id column is created non-null.
-                            SingletonHolders.ServiceHolder083.SetPrimaryKey(table, idColumn);
-                            SingletonHolders.ServiceHolder057.Add(table.Columns, idColumn);
+                            SingletonHolders.PrimaryKeyWriter.SetPrimaryKey(table, idColumn);
+                            SingletonHolders.ListAccessor.Add(table.Columns, idColumn);
                             // The copied id column is tied back to the base table by a foreign key
                             // whose local and referenced column names are the same, because the
                             // derived table reuses the base id name.
-                            SingletonHolders.ServiceHolder057.Add(table.ForeignKeys, new ForeignKeyRelation(SingletonHolders.ServiceHolder112.BuildForeignKeyName(SingletonHolders.ServiceHolder100.GetTableName(SingletonHolders.MappingAccessor.GetTable(SingletonHolders.EntityMappingAccessor.GetMapping(SingletonHolders.EntityAccessor.GetBaseEntity(entity)))), SingletonHolders.ServiceHolder100.GetTableName(SingletonHolders.MappingAccessor.GetTable(SingletonHolders.EntityMappingAccessor.GetMapping(entity))), SingletonHolders.ServiceHolder072.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(idAttribute))), SingletonHolders.ServiceHolder100.GetTableName(SingletonHolders.MappingAccessor.GetTable(SingletonHolders.EntityMappingAccessor.GetMapping(SingletonHolders.EntityAccessor.GetBaseEntity(entity)))), SingletonHolders.ServiceHolder100.GetOwner(SingletonHolders.MappingAccessor.GetTable(SingletonHolders.EntityMappingAccessor.GetMapping(SingletonHolders.EntityAccessor.GetBaseEntity(entity)))), SingletonHolders.ServiceHolder072.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(idAttribute)), SingletonHolders.ServiceHolder072.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(idAttribute)), false));
+                            SingletonHolders.ListAccessor.Add(table.ForeignKeys, new ForeignKeyRelation(SingletonHolders.NameBuilder.BuildForeignKeyName(SingletonHolders.RelationAccessor.GetTableName(SingletonHolders.MappingAccessor.GetTable(SingletonHolders.EntityMappingAccessor.GetMapping(SingletonHolders.EntityAccessor.GetBaseEntity(entity)))), SingletonHolders.RelationAccessor.GetTableName(SingletonHolders.MappingAccessor.GetTable(SingletonHolders.EntityMappingAccessor.GetMapping(entity))), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(idAttribute))), SingletonHolders.RelationAccessor.GetTableName(SingletonHolders.MappingAccessor.GetTable(SingletonHolders.EntityMappingAccessor.GetMapping(SingletonHolders.EntityAccessor.GetBaseEntity(entity)))), SingletonHolders.RelationAccessor.GetOwner(SingletonHolders.MappingAccessor.GetTable(SingletonHolders.EntityMappingAccessor.GetMapping(SingletonHolders.EntityAccessor.GetBaseEntity(entity)))), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(idAttribute)), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(idAttribute)), false));
                         }
                     }
                 }
                 IEnumerator<SchemaItem> enumerator = ((IEnumerable<SchemaItem>)(SingletonHolders.EntityItems.GetAttributes(entity))).GetEnumerator();
                 try {
-                    while (SingletonHolders.ServiceHolder044.MoveNext(enumerator)) {
+                    while (SingletonHolders.EnumerableHelper.MoveNext(enumerator)) {
                         SchemaItem item = enumerator.Current;
                         // Attributes whose names also appear on the base entity are skipped here,
                         // because the base entity's own table build writes them; a root entity
                         // writes every attribute.
                         if (((SingletonHolders.EntityAccessor.GetBaseEntity(entity) == null) 
-                                    || (SingletonHolders.ServiceHolder051.ContainsName(SingletonHolders.EntityItems.GetAttributes(SingletonHolders.EntityAccessor.GetBaseEntity(entity)), SingletonHolders.ServiceHolder046.GetName(item)) != true))) {
+                                    || (SingletonHolders.AttributeCollections.ContainsName(SingletonHolders.EntityItems.GetAttributes(SingletonHolders.EntityAccessor.GetBaseEntity(entity)), SingletonHolders.ItemAccessor.GetName(item)) != true))) {
                             SingletonHolders.ColumnChangeWriter.Append(node, item, DBStructure.AttributeUpdType.CreateTable);
                         }
                     }
                 }
                 finally {
                     if ((enumerator != null)) {
-                        SingletonHolders.ServiceHolder039.Dispose(enumerator);
+                        SingletonHolders.EnumerableHelper.Dispose(enumerator);
                     }
                 }
                 // An entity with at least one derived entity, whose id lives in its own table,
                 // gets an int "type_" column that records which concrete entity a row belongs to.
                 // It is linked by foreign key to T_ENTITIES.EntityID in the VCLib schema.
-                if (((SingletonHolders.ServiceHolder033.Count(SingletonHolders.EntityHierarchy.GetDerivedEntities(SingletonHolders.ModelAccessor.GetEntities(SingletonHolders.ServiceHolder068.GetModel()), entity)) > 0) 
-                            && SingletonHolders.ServiceHolder093.AreEqual(SingletonHolders.ServiceHolder100.GetFullName(SingletonHolders.MappingInfo.GetTable(SingletonHolders.ItemAccessor.GetMapping(SingletonHolders.KeyAccessor.GetIdAttribute(entity)))), SingletonHolders.ServiceHolder100.GetFullName(SingletonHolders.MappingAccessor.GetTable(SingletonHolders.EntityMappingAccessor.GetMapping(entity)))))) {
+                if (((SingletonHolders.ListAccessor.Count(SingletonHolders.EntityHierarchy.GetDerivedEntities(SingletonHolders.ModelAccessor.GetEntities(SingletonHolders.ModelAccessor.GetModel()), entity)) > 0) 
+                            && SingletonHolders.TextComparer.AreEqual(SingletonHolders.RelationAccessor.GetFullName(SingletonHolders.MappingInfo.GetTable(SingletonHolders.ItemAccessor.GetMapping(SingletonHolders.KeyAccessor.GetIdAttribute(entity)))), SingletonHolders.RelationAccessor.GetFullName(SingletonHolders.MappingAccessor.GetTable(SingletonHolders.EntityMappingAccessor.GetMapping(entity)))))) {
                     TableSchema entityTable = SingletonHolders.TableFinder.GetOrAddTable(node, SingletonHolders.MappingAccessor.GetTable(SingletonHolders.EntityMappingAccessor.GetMapping(entity)));
                     // The check by name keeps a second pass from adding a second "type_" column or
                     // foreign key.
-                    if ((SingletonHolders.ServiceHolder050.FindColumn(entityTable, "type_") == null)) {
+                    if ((SingletonHolders.TableAccessor.FindColumn(entityTable, "type_") == null)) {
                         ColumnSchema typeColumn = new ColumnSchema("type_", "int", false, null, false);
-                        SingletonHolders.ServiceHolder057.Add(entityTable.Columns, typeColumn);
-                        SingletonHolders.ServiceHolder057.Add(entityTable.ForeignKeys, new ForeignKeyRelation(SingletonHolders.ServiceHolder112.BuildForeignKeyName("T_ENTITIES", SingletonHolders.ServiceHolder100.GetTableName(SingletonHolders.MappingAccessor.GetTable(SingletonHolders.EntityMappingAccessor.GetMapping(entity))), "type_"), "T_ENTITIES", "VCLib", "EntityID", "type_", false));
+                        SingletonHolders.ListAccessor.Add(entityTable.Columns, typeColumn);
+                        SingletonHolders.ListAccessor.Add(entityTable.ForeignKeys, new ForeignKeyRelation(SingletonHolders.NameBuilder.BuildForeignKeyName("T_ENTITIES", SingletonHolders.RelationAccessor.GetTableName(SingletonHolders.MappingAccessor.GetTable(SingletonHolders.EntityMappingAccessor.GetMapping(entity))), "type_"), "T_ENTITIES", "VCLib", "EntityID", "type_", false));
                     }
                 }
             }
@@ -84,52 +84,52 @@ namespace SchemaXml {
         public static System.Xml.XmlDocument BuildSingleUpdateXml(string entityName, string attributeName, DBStructure.AttributeUpdType updateType) {
             SchemaContainer container = new SchemaContainer();
             SchemaNode node = new SchemaNode(string.Empty);
-            SingletonHolders.ServiceHolder057.Add(container.Nodes, node);
+            SingletonHolders.ListAccessor.Add(container.Nodes, node);
             // Exactly one attribute is written, under a node created with an empty name; the
             // change kind is passed through unchanged.
-            SingletonHolders.ColumnChangeWriter.Append(node, SingletonHolders.AttributeCollections.FindByName(SingletonHolders.EntityItems.GetAttributes(SingletonHolders.ModelLookup.FindEntity(SingletonHolders.ServiceHolder068.GetModel(), entityName)), attributeName), updateType);
-            return SingletonHolders.ServiceHolder012.ToXmlDocument(container);
+            SingletonHolders.ColumnChangeWriter.Append(node, SingletonHolders.AttributeCollections.FindByName(SingletonHolders.EntityItems.GetAttributes(SingletonHolders.ModelLookup.FindEntity(SingletonHolders.ModelAccessor.GetModel(), entityName)), attributeName), updateType);
+            return SingletonHolders.DocumentWriter.ToXmlDocument(container);
         }
         
         public static System.Xml.XmlDocument BuildMultiUpdateXml(string entityName, System.Collections.Generic.IEnumerable<string> attributeNames, DBStructure.AttributeUpdType updateType) {
             SchemaContainer container = new SchemaContainer();
             SchemaNode node = new SchemaNode(string.Empty);
-            SingletonHolders.ServiceHolder057.Add(container.Nodes, node);
+            SingletonHolders.ListAccessor.Add(container.Nodes, node);
             IEnumerator<string> enumerator = attributeNames.GetEnumerator();
             try {
                 // The model and entity are looked up again for each name, so every attribute is
                 // resolved against the current model. An empty name list yields a document whose
                 // only node holds no changes.
-                while (SingletonHolders.ServiceHolder044.MoveNext(enumerator)) {
+                while (SingletonHolders.EnumerableHelper.MoveNext(enumerator)) {
                     string attributeName = enumerator.Current;
-                    SingletonHolders.ColumnChangeWriter.Append(node, SingletonHolders.AttributeCollections.FindByName(SingletonHolders.EntityItems.GetAttributes(SingletonHolders.ModelLookup.FindEntity(SingletonHolders.ServiceHolder068.GetModel(), entityName)), attributeName), updateType);
+                    SingletonHolders.ColumnChangeWriter.Append(node, SingletonHolders.AttributeCollections.FindByName(SingletonHolders.EntityItems.GetAttributes(SingletonHolders.ModelLookup.FindEntity(SingletonHolders.ModelAccessor.GetModel(), entityName)), attributeName), updateType);
                 }
             }
             finally {
                 if ((enumerator != null)) {
-                    SingletonHolders.ServiceHolder039.Dispose(enumerator);
+                    SingletonHolders.EnumerableHelper.Dispose(enumerator);
                 }
             }
-            return SingletonHolders.ServiceHolder012.ToXmlDocument(container);
+            return SingletonHolders.DocumentWriter.ToXmlDocument(container);
         }
         
         public static void AppendColumnChange(SchemaNode node, SchemaItem item, DBStructure.AttributeUpdType updateType) {
             // Ignored items produce nothing. Computed items pass the inner test only if they are
             // also persistent, non-inherited and non-virtual; otherwise they fall to the last
             // branch, which acts only when an attribute is being added.
-            if ((SingletonHolders.ServiceHolder086.IsIgnored(item) != true)) {
-                if (((SingletonHolders.ServiceHolder086.IsPersistent(item) == true) 
-                            && ((SingletonHolders.ServiceHolder086.IsInherited(item) != true) 
-                            && ((SingletonHolders.ServiceHolder086.IsVirtual(item) != true) 
-                            && ((SingletonHolders.ServiceHolder035.IsExcluded(SingletonHolders.ItemAccessor.GetMapping(item)) != true) 
-                            && (SingletonHolders.ServiceHolder010.IsEmpty(SingletonHolders.MappingInfo.GetTable(SingletonHolders.ItemAccessor.GetMapping(item))) != true)))))) {
+            if ((SingletonHolders.ItemAccessor.IsIgnored(item) != true)) {
+                if (((SingletonHolders.ItemAccessor.IsPersistent(item) == true) 
+                            && ((SingletonHolders.ItemAccessor.IsInherited(item) != true) 
+                            && ((SingletonHolders.ItemAccessor.IsVirtual(item) != true) 
+                            && ((SingletonHolders.MappingInfo.IsExcluded(SingletonHolders.ItemAccessor.GetMapping(item)) != true) 
+                            && (SingletonHolders.RelationAccessor.IsEmpty(SingletonHolders.MappingInfo.GetTable(SingletonHolders.ItemAccessor.GetMapping(item))) != true)))))) {
                     TableSchema entity = SingletonHolders.TableFinder.GetOrAddTable(node, SingletonHolders.MappingInfo.GetTable(SingletonHolders.ItemAccessor.GetMapping(item)));
                     // This existence check drives the rest of the method: value and type
                     // attributes that already have a column are skipped entirely, and reference
                     // attributes keep their foreign-key handling but do not get their column added
                     // again.
-                    bool att_exists = (SingletonHolders.ServiceHolder050.FindColumn(entity, SingletonHolders.ServiceHolder072.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(item))) != null);
-                    if (((SingletonHolders.ServiceHolder086.IsValueAttribute(item) == true) 
+                    bool att_exists = (SingletonHolders.TableAccessor.FindColumn(entity, SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(item))) != null);
+                    if (((SingletonHolders.ItemAccessor.IsValueAttribute(item) == true) 
                                 && (att_exists != true))) {
                         ColumnDefinition att = ((ColumnDefinition)(item));
                         // A value attribute with a lookup table is stored as an int column
@@ -145,7 +145,7 @@ namespace SchemaXml {
                                 // time. A second attribute sharing the lookup table reuses it as
                                 // is.
                                 TableSchema em = SingletonHolders.TableFinder.FindTable(node, SingletonHolders.MappingInfo.GetRefTable(SingletonHolders.ItemAccessor.GetMapping(item)));
-                                ColumnSchema idcol = new ColumnSchema("Value", SingletonHolders.ServiceHolder036.GetDataType(att), false, null, false);
+                                ColumnSchema idcol = new ColumnSchema("Value", SingletonHolders.AttributeAccessor.GetDataType(att), false, null, false);
                                 SingletonHolders.ColumnSettings.Apply(idcol, att);
                                 ColumnSchema col;
                                 if ((em == null)) {
@@ -154,70 +154,70 @@ namespace SchemaXml {
                                     // is set to true, while Value takes the attribute's own type
                                     // and size.
                                     ColumnSchema emidcol = new ColumnSchema("Id", "int", false, null, true);
-                                    SingletonHolders.ServiceHolder057.Add(em.Columns, emidcol);
-                                    SingletonHolders.ServiceHolder057.Add(em.Columns, idcol);
-                                    SingletonHolders.ServiceHolder083.SetPrimaryKey(em, emidcol);
+                                    SingletonHolders.ListAccessor.Add(em.Columns, emidcol);
+                                    SingletonHolders.ListAccessor.Add(em.Columns, idcol);
+                                    SingletonHolders.PrimaryKeyWriter.SetPrimaryKey(em, emidcol);
                                 }
                                 // The column in the owning table is nullable unless the attribute
                                 // is required, and it is always int so that it matches the lookup
                                 // Id.
-                                col = new ColumnSchema(SingletonHolders.ServiceHolder072.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(item)), "int", (SingletonHolders.ServiceHolder003.IsRequired(item) != true), null, false);
+                                col = new ColumnSchema(SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(item)), "int", (SingletonHolders.ItemAccessor.IsRequired(item) != true), null, false);
                                 if ((updateType == DBStructure.AttributeUpdType.CreateTable)) {
-                                    SingletonHolders.ServiceHolder057.Add(entity.Columns, col);
+                                    SingletonHolders.ListAccessor.Add(entity.Columns, col);
                                 }
                                 else if ((updateType == DBStructure.AttributeUpdType.AddAttribute)) {
-                                    SingletonHolders.ServiceHolder057.Add(entity.AddedColumns, col);
+                                    SingletonHolders.ListAccessor.Add(entity.AddedColumns, col);
                                 }
                                 else if ((updateType == DBStructure.AttributeUpdType.ConvertToRefTable)) {
                                     // A convert request does not add the column directly; it
                                     // records the lookup table name together with the new column
                                     // so the existing values can be moved into the lookup table.
                                     RefTableLink reftable = new RefTableLink();
-                                    reftable.Name = SingletonHolders.ServiceHolder056.GetName(em);
+                                    reftable.Name = SingletonHolders.TableAccessor.GetName(em);
                                     reftable.Column = col;
-                                    SingletonHolders.ServiceHolder057.Add(entity.RefTables, reftable);
+                                    SingletonHolders.ListAccessor.Add(entity.RefTables, reftable);
                                 }
                                 // For all three handled kinds the foreign key to the lookup
                                 // table's Id is added, and the return skips the plain-column path
                                 // below.
-                                SingletonHolders.ServiceHolder057.Add(entity.ForeignKeys, new ForeignKeyRelation(SingletonHolders.ServiceHolder112.BuildForeignKeyName(SingletonHolders.ServiceHolder056.GetName(em), SingletonHolders.ServiceHolder056.GetName(entity), col.Name), SingletonHolders.ServiceHolder056.GetName(em), SingletonHolders.ServiceHolder056.GetOwner(em), "Id", col.Name, false));
+                                SingletonHolders.ListAccessor.Add(entity.ForeignKeys, new ForeignKeyRelation(SingletonHolders.NameBuilder.BuildForeignKeyName(SingletonHolders.TableAccessor.GetName(em), SingletonHolders.TableAccessor.GetName(entity), col.Name), SingletonHolders.TableAccessor.GetName(em), SingletonHolders.TableAccessor.GetOwner(em), "Id", col.Name, false));
                                 return;
                             }
                         }
                         else {
-                            ColumnSchema col = new ColumnSchema(SingletonHolders.ServiceHolder072.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(item)), SingletonHolders.ServiceHolder036.GetDataType(att), (SingletonHolders.ServiceHolder003.IsRequired(item) != true), null, updateType, SingletonHolders.ServiceHolder021.IsIdentity(att));
+                            ColumnSchema col = new ColumnSchema(SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(item)), SingletonHolders.AttributeAccessor.GetDataType(att), (SingletonHolders.ItemAccessor.IsRequired(item) != true), null, updateType, SingletonHolders.AttributeAccessor.IsIdentity(att));
                             SingletonHolders.ColumnSettings.Apply(col, att);
                             // A primary-key attribute is forced to non-null whatever its required
                             // flag says, and it becomes the table's single-column key.
-                            if ((SingletonHolders.ServiceHolder086.IsPrimaryKey(item) == true)) {
-                                SingletonHolders.ServiceHolder060.SetNullable(col, false);
-                                SingletonHolders.ServiceHolder083.SetPrimaryKey(entity, col);
+                            if ((SingletonHolders.ItemAccessor.IsPrimaryKey(item) == true)) {
+                                SingletonHolders.ColumnWriter.SetNullable(col, false);
+                                SingletonHolders.PrimaryKeyWriter.SetPrimaryKey(entity, col);
                             }
-                            if ((SingletonHolders.ServiceHolder015.GetReference(att) != null)) {
-                                col.Relation = new ColumnRelation(SingletonHolders.ServiceHolder094.BuildRelationName(SingletonHolders.ServiceHolder056.GetName(entity), col.Name), SingletonHolders.ServiceHolder109.GetTarget(SingletonHolders.ServiceHolder015.GetReference(att)));
+                            if ((SingletonHolders.AttributeAccessor.GetReference(att) != null)) {
+                                col.Relation = new ColumnRelation(SingletonHolders.NameBuilder.BuildRelationName(SingletonHolders.TableAccessor.GetName(entity), col.Name), SingletonHolders.ReferenceAccessor.GetTarget(SingletonHolders.AttributeAccessor.GetReference(att)));
                             }
                             // Each change kind goes to its own collection of the table, so one
                             // node can carry created, added, altered and dropped columns together.
                             // Any other kind leaves the column unused.
                             if ((updateType == DBStructure.AttributeUpdType.CreateTable)) {
-                                SingletonHolders.ServiceHolder057.Add(entity.Columns, col);
+                                SingletonHolders.ListAccessor.Add(entity.Columns, col);
                                 return;
                             }
                             else if ((updateType == DBStructure.AttributeUpdType.AddAttribute)) {
-                                SingletonHolders.ServiceHolder057.Add(entity.AddedColumns, col);
+                                SingletonHolders.ListAccessor.Add(entity.AddedColumns, col);
                                 return;
                             }
                             else if ((updateType == DBStructure.AttributeUpdType.AlterAttribute)) {
-                                SingletonHolders.ServiceHolder057.Add(entity.AlteredColumns, col);
+                                SingletonHolders.ListAccessor.Add(entity.AlteredColumns, col);
                                 return;
                             }
                             else if ((updateType == DBStructure.AttributeUpdType.DropAttribute)) {
-                                SingletonHolders.ServiceHolder057.Add(entity.DroppedColumns, col);
+                                SingletonHolders.ListAccessor.Add(entity.DroppedColumns, col);
                                 return;
                             }
                         }
                     }
-                    else if ((SingletonHolders.ServiceHolder086.IsReference(item) == true)) {
+                    else if ((SingletonHolders.ItemAccessor.IsReference(item) == true)) {
                         // Alter is not handled for references; the column type follows the
                         // target's id attribute, so a reference has no type of its own to change.
                         if (((((updateType == DBStructure.AttributeUpdType.CreateTable) 
@@ -230,16 +230,16 @@ namespace SchemaXml {
                             if ((att_exists != true)) {
                                 // The foreign-key column copies the data type and size settings of
                                 // the target entity's id, so both sides of the key match.
-                                ColumnSchema col = new ColumnSchema(SingletonHolders.ServiceHolder072.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(item)), SingletonHolders.ServiceHolder036.GetDataType(idatt), (SingletonHolders.ServiceHolder003.IsRequired(item) != true), null, updateType, false);
+                                ColumnSchema col = new ColumnSchema(SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(item)), SingletonHolders.AttributeAccessor.GetDataType(idatt), (SingletonHolders.ItemAccessor.IsRequired(item) != true), null, updateType, false);
                                 SingletonHolders.ColumnSettings.Apply(col, idatt);
                                 if ((updateType == DBStructure.AttributeUpdType.CreateTable)) {
-                                    SingletonHolders.ServiceHolder057.Add(entity.Columns, col);
+                                    SingletonHolders.ListAccessor.Add(entity.Columns, col);
                                 }
                                 else if ((updateType == DBStructure.AttributeUpdType.AddAttribute)) {
-                                    SingletonHolders.ServiceHolder057.Add(entity.AddedColumns, col);
+                                    SingletonHolders.ListAccessor.Add(entity.AddedColumns, col);
                                 }
                                 else if ((updateType == DBStructure.AttributeUpdType.DropAttribute)) {
-                                    SingletonHolders.ServiceHolder057.Add(entity.DroppedColumns, col);
+                                    SingletonHolders.ListAccessor.Add(entity.DroppedColumns, col);
                                 }
                             }
                             // A drop records the foreign key to remove, marked by the final true
@@ -247,14 +247,14 @@ namespace SchemaXml {
                             // The other kinds add the key only if it is not yet present. A target
                             // with no mapped table gets no key either way.
                             if ((updateType == DBStructure.AttributeUpdType.DropAttribute)) {
-                                if (((SingletonHolders.ServiceHolder010.IsEmpty(ref_table) != true) 
-                                            && (SingletonHolders.ServiceHolder008.FindDroppedForeignKey(entity, SingletonHolders.ServiceHolder100.GetTableName(ref_table), SingletonHolders.ServiceHolder072.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(idatt)), SingletonHolders.ServiceHolder072.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(pr))) == null))) {
-                                    SingletonHolders.ServiceHolder057.Add(entity.DroppedForeignKeys, new ForeignKeyRelation(SingletonHolders.ServiceHolder112.BuildForeignKeyName(SingletonHolders.ServiceHolder100.GetTableName(ref_table), SingletonHolders.ServiceHolder100.GetTableName(SingletonHolders.MappingInfo.GetTable(SingletonHolders.ItemAccessor.GetMapping(pr))), SingletonHolders.ServiceHolder072.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(pr))), SingletonHolders.ServiceHolder100.GetTableName(ref_table), SingletonHolders.ServiceHolder100.GetOwner(ref_table), SingletonHolders.ServiceHolder072.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(idatt)), SingletonHolders.ServiceHolder072.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(pr)), true));
+                                if (((SingletonHolders.RelationAccessor.IsEmpty(ref_table) != true) 
+                                            && (SingletonHolders.KeyFinder.FindDroppedForeignKey(entity, SingletonHolders.RelationAccessor.GetTableName(ref_table), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(idatt)), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(pr))) == null))) {
+                                    SingletonHolders.ListAccessor.Add(entity.DroppedForeignKeys, new ForeignKeyRelation(SingletonHolders.NameBuilder.BuildForeignKeyName(SingletonHolders.RelationAccessor.GetTableName(ref_table), SingletonHolders.RelationAccessor.GetTableName(SingletonHolders.MappingInfo.GetTable(SingletonHolders.ItemAccessor.GetMapping(pr))), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(pr))), SingletonHolders.RelationAccessor.GetTableName(ref_table), SingletonHolders.RelationAccessor.GetOwner(ref_table), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(idatt)), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(pr)), true));
                                 }
                             }
-                            else if (((SingletonHolders.ServiceHolder010.IsEmpty(ref_table) != true) 
-                                        && (SingletonHolders.ServiceHolder008.FindForeignKey(entity, SingletonHolders.ServiceHolder100.GetTableName(ref_table), SingletonHolders.ServiceHolder072.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(idatt)), SingletonHolders.ServiceHolder072.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(pr))) == null))) {
-                                SingletonHolders.ServiceHolder057.Add(entity.ForeignKeys, new ForeignKeyRelation(SingletonHolders.ServiceHolder112.BuildForeignKeyName(SingletonHolders.ServiceHolder100.GetTableName(ref_table), SingletonHolders.ServiceHolder100.GetTableName(SingletonHolders.MappingInfo.GetTable(SingletonHolders.ItemAccessor.GetMapping(pr))), SingletonHolders.ServiceHolder072.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(pr))), SingletonHolders.ServiceHolder100.GetTableName(ref_table), SingletonHolders.ServiceHolder100.GetOwner(ref_table), SingletonHolders.ServiceHolder072.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(idatt)), SingletonHolders.ServiceHolder072.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(pr)), false));
+                            else if (((SingletonHolders.RelationAccessor.IsEmpty(ref_table) != true) 
+                                        && (SingletonHolders.KeyFinder.FindForeignKey(entity, SingletonHolders.RelationAccessor.GetTableName(ref_table), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(idatt)), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(pr))) == null))) {
+                                SingletonHolders.ListAccessor.Add(entity.ForeignKeys, new ForeignKeyRelation(SingletonHolders.NameBuilder.BuildForeignKeyName(SingletonHolders.RelationAccessor.GetTableName(ref_table), SingletonHolders.RelationAccessor.GetTableName(SingletonHolders.MappingInfo.GetTable(SingletonHolders.ItemAccessor.GetMapping(pr))), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(pr))), SingletonHolders.RelationAccessor.GetTableName(ref_table), SingletonHolders.RelationAccessor.GetOwner(ref_table), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(idatt)), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(pr)), false));
                             }
                             // On table creation, a computed attribute on the target whose source
                             // is this reference and whose target is this reference's entity makes
@@ -262,68 +262,68 @@ namespace SchemaXml {
                             // match is used.
                             if ((updateType == DBStructure.AttributeUpdType.CreateTable)) {
                                 foreach (SchemaItem att in SingletonHolders.EnumerableHelper.ToEnumerable(SingletonHolders.EntityItems.GetAttributes(SingletonHolders.ReferenceAccessor.GetTargetEntity(pr)))) {
-                                    if (((SingletonHolders.ServiceHolder086.IsComputed(att) == true) 
-                                                && ((SingletonHolders.ServiceHolder093.AreEqual(SingletonHolders.ServiceHolder046.GetName(SingletonHolders.ComputedAccessor.GetSource(((ComputedColumn)(att)))), SingletonHolders.ServiceHolder046.GetName(pr)) == true) 
-                                                && (SingletonHolders.ServiceHolder093.AreEqual(SingletonHolders.ServiceHolder032.GetEntityName(SingletonHolders.ReferenceAccessor.GetTargetEntity(((ComputedColumn)(att)))), SingletonHolders.ServiceHolder032.GetEntityName(SingletonHolders.ReferenceTarget.GetReferencedEntity(pr))) == true)))) {
-                                        SingletonHolders.ServiceHolder066.AddLinkedColumn(entity, SingletonHolders.ServiceHolder072.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(pr)), SingletonHolders.ServiceHolder072.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(SingletonHolders.KeyAccessor.GetIdAttribute(SingletonHolders.ReferenceTarget.GetReferencedEntity(pr)))), (SingletonHolders.ServiceHolder003.IsRequired(item) != true));
+                                    if (((SingletonHolders.ItemAccessor.IsComputed(att) == true) 
+                                                && ((SingletonHolders.TextComparer.AreEqual(SingletonHolders.ItemAccessor.GetName(SingletonHolders.ComputedAccessor.GetSource(((ComputedColumn)(att)))), SingletonHolders.ItemAccessor.GetName(pr)) == true) 
+                                                && (SingletonHolders.TextComparer.AreEqual(SingletonHolders.EntityAccessor.GetEntityName(SingletonHolders.ReferenceAccessor.GetTargetEntity(((ComputedColumn)(att)))), SingletonHolders.EntityAccessor.GetEntityName(SingletonHolders.ReferenceTarget.GetReferencedEntity(pr))) == true)))) {
+                                        SingletonHolders.LinkedColumnWriter.AddLinkedColumn(entity, SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(pr)), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(SingletonHolders.KeyAccessor.GetIdAttribute(SingletonHolders.ReferenceTarget.GetReferencedEntity(pr)))), (SingletonHolders.ItemAccessor.IsRequired(item) != true));
                                         return;
                                     }
                                 }
                             }
                         }
                     }
-                    else if (((SingletonHolders.ServiceHolder086.IsTypeAttribute(item) == true) 
+                    else if (((SingletonHolders.ItemAccessor.IsTypeAttribute(item) == true) 
                                 && (att_exists != true))) {
                         // A type attribute is always stored as int, and it is nullable unless the
                         // attribute is required.
-                        ColumnSchema col = new ColumnSchema(SingletonHolders.ServiceHolder072.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(item)), "int", (SingletonHolders.ServiceHolder003.IsRequired(item) != true), null, updateType, false);
+                        ColumnSchema col = new ColumnSchema(SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(item)), "int", (SingletonHolders.ItemAccessor.IsRequired(item) != true), null, updateType, false);
                         if ((updateType == DBStructure.AttributeUpdType.CreateTable)) {
-                            SingletonHolders.ServiceHolder057.Add(entity.Columns, col);
+                            SingletonHolders.ListAccessor.Add(entity.Columns, col);
                             return;
                         }
                         else if ((updateType == DBStructure.AttributeUpdType.AddAttribute)) {
-                            SingletonHolders.ServiceHolder057.Add(entity.AddedColumns, col);
+                            SingletonHolders.ListAccessor.Add(entity.AddedColumns, col);
                             return;
                         }
                         else if ((updateType == DBStructure.AttributeUpdType.DropAttribute)) {
-                            SingletonHolders.ServiceHolder057.Add(entity.DroppedColumns, col);
+                            SingletonHolders.ListAccessor.Add(entity.DroppedColumns, col);
                             return;
                         }
                     }
                 }
-                else if (((SingletonHolders.ServiceHolder086.IsComputed(item) == true) 
+                else if (((SingletonHolders.ItemAccessor.IsComputed(item) == true) 
                             && (updateType == DBStructure.AttributeUpdType.AddAttribute))) {
                     // A computed attribute is written against the table of the reference it is
                     // based on, not its own table. The link column joins that reference's column
                     // to the id of the referenced entity.
                     ComputedColumn mattribute = (item as ComputedColumn);
                     if ((mattribute != null)) {
-                        SingletonHolders.ServiceHolder066.AddLinkedColumn(SingletonHolders.TableFinder.GetOrAddTable(node, SingletonHolders.MappingInfo.GetTable(SingletonHolders.ItemAccessor.GetMapping(SingletonHolders.ComputedAccessor.GetSource(mattribute)))), SingletonHolders.ServiceHolder072.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(SingletonHolders.ComputedAccessor.GetSource(mattribute))), SingletonHolders.ServiceHolder072.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(SingletonHolders.KeyAccessor.GetIdAttribute(SingletonHolders.ReferenceTarget.GetReferencedEntity(SingletonHolders.ComputedAccessor.GetSource(mattribute))))), (SingletonHolders.ServiceHolder003.IsRequired(SingletonHolders.ComputedAccessor.GetSource(mattribute)) != true));
+                        SingletonHolders.LinkedColumnWriter.AddLinkedColumn(SingletonHolders.TableFinder.GetOrAddTable(node, SingletonHolders.MappingInfo.GetTable(SingletonHolders.ItemAccessor.GetMapping(SingletonHolders.ComputedAccessor.GetSource(mattribute)))), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(SingletonHolders.ComputedAccessor.GetSource(mattribute))), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(SingletonHolders.KeyAccessor.GetIdAttribute(SingletonHolders.ReferenceTarget.GetReferencedEntity(SingletonHolders.ComputedAccessor.GetSource(mattribute))))), (SingletonHolders.ItemAccessor.IsRequired(SingletonHolders.ComputedAccessor.GetSource(mattribute)) != true));
                     }
                 }
             }
         }
         
         private static void ApplyColumnSize(ColumnSchema column, ColumnDefinition attribute) {
-            if (((SingletonHolders.ServiceHolder093.AreEqual(SingletonHolders.ServiceHolder036.GetDataType(attribute), "varchar") 
-                        || SingletonHolders.ServiceHolder093.AreEqual(SingletonHolders.ServiceHolder036.GetDataType(attribute), "string")) 
-                        || SingletonHolders.ServiceHolder093.AreEqual(SingletonHolders.ServiceHolder036.GetDataType(attribute), "char"))) {
+            if (((SingletonHolders.TextComparer.AreEqual(SingletonHolders.AttributeAccessor.GetDataType(attribute), "varchar") 
+                        || SingletonHolders.TextComparer.AreEqual(SingletonHolders.AttributeAccessor.GetDataType(attribute), "string")) 
+                        || SingletonHolders.TextComparer.AreEqual(SingletonHolders.AttributeAccessor.GetDataType(attribute), "char"))) {
                 // String-like types ("varchar", "string", "char") take a length; a model length of
                 // -1 means unset and falls back to 255, otherwise the model value is written as
                 // text, e.g. 40 becomes "40".
-                SingletonHolders.ServiceHolder023.SetLength(column, ((SingletonHolders.ServiceHolder025.GetLength(attribute) == -1) 
-                                ? "255" : SingletonHolders.ServiceHolder025.GetLength(attribute).ToString()));
+                SingletonHolders.ColumnWriter.SetLength(column, ((SingletonHolders.AttributeAccessor.GetLength(attribute) == -1) 
+                                ? "255" : SingletonHolders.AttributeAccessor.GetLength(attribute).ToString()));
             }
             else {
-                if ((SingletonHolders.ServiceHolder093.AreEqual(SingletonHolders.ServiceHolder036.GetDataType(attribute), "decimal") 
-                            || SingletonHolders.ServiceHolder093.AreEqual(SingletonHolders.ServiceHolder036.GetDataType(attribute), "float"))) {
+                if ((SingletonHolders.TextComparer.AreEqual(SingletonHolders.AttributeAccessor.GetDataType(attribute), "decimal") 
+                            || SingletonHolders.TextComparer.AreEqual(SingletonHolders.AttributeAccessor.GetDataType(attribute), "float"))) {
                     // Decimal and float columns take precision and scale; -1 means unset and falls
                     // back to precision 31 and scale 10, so an unset decimal becomes 31 digits
                     // with 10 after the point. Other types get no size settings at all.
-                    SingletonHolders.ServiceHolder023.SetPrecision(column, ((SingletonHolders.ServiceHolder025.GetPrecision(attribute) == -1) 
-                                    ? "31" : SingletonHolders.ServiceHolder025.GetPrecision(attribute).ToString()));
-                    SingletonHolders.ServiceHolder023.SetScale(column, ((SingletonHolders.ServiceHolder025.GetScale(attribute) == -1) 
-                                    ? "10" : SingletonHolders.ServiceHolder025.GetScale(attribute).ToString()));
+                    SingletonHolders.ColumnWriter.SetPrecision(column, ((SingletonHolders.AttributeAccessor.GetPrecision(attribute) == -1) 
+                                    ? "31" : SingletonHolders.AttributeAccessor.GetPrecision(attribute).ToString()));
+                    SingletonHolders.ColumnWriter.SetScale(column, ((SingletonHolders.AttributeAccessor.GetScale(attribute) == -1) 
+                                    ? "10" : SingletonHolders.AttributeAccessor.GetScale(attribute).ToString()));
                 }
             }
         }
@@ -339,15 +339,15 @@ namespace SchemaXml {
             // this twice with the same column leaves the key untouched, while a different column
             // replaces the old key list instead of adding to it. The key is therefore always
             // single-column.
-            if (((SingletonHolders.ServiceHolder111.Count(table.PrimaryKey.Columns) != 1) 
-                        || SingletonHolders.ServiceHolder093.Differ(((KeyEntry)(SingletonHolders.ServiceHolder037.GetItem(table.PrimaryKey.Columns, 0))).Name, column.Name))) {
-                table.PrimaryKey.Name = SingletonHolders.ServiceHolder004.BuildPrimaryKeyName(SingletonHolders.ServiceHolder056.GetName(table));
+            if (((SingletonHolders.ListAccessor.Count(table.PrimaryKey.Columns) != 1) 
+                        || SingletonHolders.TextComparer.Differ(((KeyEntry)(SingletonHolders.ListAccessor.GetItem(table.PrimaryKey.Columns, 0))).Name, column.Name))) {
+                table.PrimaryKey.Name = SingletonHolders.NameBuilder.BuildPrimaryKeyName(SingletonHolders.TableAccessor.GetName(table));
                 // A new list replaces the previous one rather than clearing it, so any other
                 // holder of the old list keeps the old entries.
                 table.PrimaryKey.Columns = new System.Collections.ArrayList(1);
                 KeyEntry ftt = new KeyEntry();
                 ftt.Name = column.Name;
-                SingletonHolders.ServiceHolder057.Add(table.PrimaryKey.Columns, ftt);
+                SingletonHolders.ListAccessor.Add(table.PrimaryKey.Columns, ftt);
             }
         }
         
@@ -355,14 +355,14 @@ namespace SchemaXml {
             ForeignKeyInfo info = new ForeignKeyInfo();
             KeyEntry entry = new KeyEntry();
             entry.Name = columnName;
-            SingletonHolders.ServiceHolder057.Add(info.Columns, entry);
-            info.Name = SingletonHolders.ServiceHolder094.BuildKeyName(SingletonHolders.ServiceHolder056.GetName(table), columnName);
+            SingletonHolders.ListAccessor.Add(info.Columns, entry);
+            info.Name = SingletonHolders.NameBuilder.BuildKeyName(SingletonHolders.TableAccessor.GetName(table), columnName);
             info.ReferencedTable = referencedTable;
             info.Cascade = cascade;
             // The info is added only if an equal entry is not already present on the table, so
             // repeated calls with the same column and target do not duplicate it.
-            if ((SingletonHolders.ServiceHolder054.FindForeignKeyInfo(table, info) == null)) {
-                SingletonHolders.ServiceHolder057.Add(table.ForeignKeyInfos, info);
+            if ((SingletonHolders.KeyFinder.FindForeignKeyInfo(table, info) == null)) {
+                SingletonHolders.ListAccessor.Add(table.ForeignKeyInfos, info);
             }
         }
     }

@@ -17,25 +17,19 @@ namespace SchemaXml {
             static readonly SchemaCalls Schema = new SchemaCalls();
             static readonly BuilderCalls Builder = new BuilderCalls();
 
-            internal static readonly CollectionCalls ServiceHolder057 = Collections, ServiceHolder044 = Collections,
-                ServiceHolder039 = Collections, ServiceHolder033 = Collections, ServiceHolder111 = Collections,
-                ServiceHolder037 = Collections, EnumerableHelper = Collections, ServiceHolder093 = Collections,
-                ServiceHolder051 = Collections, AttributeCollections = Collections;
+            internal static readonly CollectionCalls ListAccessor = Collections, EnumerableHelper = Collections,
+                TextComparer = Collections, AttributeCollections = Collections;
 
-            internal static readonly ModelCalls ServiceHolder068 = Model, ModelLookup = Model, ModelAccessor = Model,
-                EntityHierarchy = Model, ServiceHolder047 = Model, EntityAccessor = Model, EntityMappingAccessor = Model,
-                MappingAccessor = Model, KeyAccessor = Model, EntityItems = Model, ItemAccessor = Model, MappingInfo = Model,
-                ServiceHolder072 = Model, ServiceHolder035 = Model, ServiceHolder010 = Model, ServiceHolder100 = Model,
-                ServiceHolder046 = Model, ServiceHolder032 = Model, ServiceHolder086 = Model, ServiceHolder003 = Model,
-                ServiceHolder036 = Model, ServiceHolder025 = Model, ServiceHolder021 = Model, ServiceHolder015 = Model,
-                ServiceHolder109 = Model, ReferenceAccessor = Model, ReferenceTarget = Model, ComputedAccessor = Model;
+            internal static readonly ModelCalls ModelAccessor = Model, ModelLookup = Model, EntityHierarchy = Model,
+                EntityAccessor = Model, EntityMappingAccessor = Model, MappingAccessor = Model, KeyAccessor = Model,
+                EntityItems = Model, ItemAccessor = Model, MappingInfo = Model, RelationAccessor = Model,
+                AttributeAccessor = Model, ReferenceAccessor = Model, ReferenceTarget = Model, ComputedAccessor = Model;
 
-            internal static readonly SchemaCalls TableFinder = Schema, ServiceHolder050 = Schema, ServiceHolder056 = Schema,
-                ServiceHolder060 = Schema, ServiceHolder023 = Schema, ServiceHolder008 = Schema, ServiceHolder054 = Schema,
-                ServiceHolder112 = Schema, ServiceHolder094 = Schema, ServiceHolder004 = Schema, ServiceHolder012 = Schema;
+            internal static readonly SchemaCalls TableFinder = Schema, TableAccessor = Schema, ColumnWriter = Schema,
+                KeyFinder = Schema, NameBuilder = Schema, DocumentWriter = Schema;
 
             internal static readonly BuilderCalls TableChangeWriter = Builder, ColumnChangeWriter = Builder,
-                ColumnSettings = Builder, ServiceHolder083 = Builder, ServiceHolder066 = Builder;
+                ColumnSettings = Builder, PrimaryKeyWriter = Builder, LinkedColumnWriter = Builder;
         }
 
         private class CollectionCalls {
