@@ -123,12 +123,12 @@ namespace SchemaXml {
                             && ((SingletonHolders.ItemAccessor.IsVirtual(item) != true) 
                             && ((SingletonHolders.MappingInfo.IsExcluded(SingletonHolders.ItemAccessor.GetMapping(item)) != true) 
                             && (SingletonHolders.RelationAccessor.IsEmpty(SingletonHolders.MappingInfo.GetTable(SingletonHolders.ItemAccessor.GetMapping(item))) != true)))))) {
-                    TableSchema entity = SingletonHolders.TableFinder.GetOrAddTable(node, SingletonHolders.MappingInfo.GetTable(SingletonHolders.ItemAccessor.GetMapping(item)));
+                    TableSchema table = SingletonHolders.TableFinder.GetOrAddTable(node, SingletonHolders.MappingInfo.GetTable(SingletonHolders.ItemAccessor.GetMapping(item)));
                     // This existence check drives the rest of the method: value and type
                     // attributes that already have a column are skipped entirely, and reference
                     // attributes keep their foreign-key handling but do not get their column added
                     // again.
-                    bool att_exists = (SingletonHolders.TableAccessor.FindColumn(entity, SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(item))) != null);
+                    bool att_exists = (SingletonHolders.TableAccessor.FindColumn(table, SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(item))) != null);
                     if (((SingletonHolders.ItemAccessor.IsValueAttribute(item) == true) 
                                 && (att_exists != true))) {
                         ColumnDefinition att = ((ColumnDefinition)(item));
@@ -144,43 +144,43 @@ namespace SchemaXml {
                                 // the Id and Value columns and the key are built only the first
                                 // time. A second attribute sharing the lookup table reuses it as
                                 // is.
-                                TableSchema em = SingletonHolders.TableFinder.FindTable(node, SingletonHolders.MappingInfo.GetRefTable(SingletonHolders.ItemAccessor.GetMapping(item)));
-                                ColumnSchema idcol = new ColumnSchema("Value", SingletonHolders.AttributeAccessor.GetDataType(att), false, null, false);
-                                SingletonHolders.ColumnSettings.Apply(idcol, att);
+                                TableSchema lookupTable = SingletonHolders.TableFinder.FindTable(node, SingletonHolders.MappingInfo.GetRefTable(SingletonHolders.ItemAccessor.GetMapping(item)));
+                                ColumnSchema valueColumn = new ColumnSchema("Value", SingletonHolders.AttributeAccessor.GetDataType(att), false, null, false);
+                                SingletonHolders.ColumnSettings.Apply(valueColumn, att);
                                 ColumnSchema col;
-                                if ((em == null)) {
-                                    em = SingletonHolders.TableFinder.GetOrAddTable(node, SingletonHolders.MappingInfo.GetRefTable(SingletonHolders.ItemAccessor.GetMapping(item)));
+                                if ((lookupTable == null)) {
+                                    lookupTable = SingletonHolders.TableFinder.GetOrAddTable(node, SingletonHolders.MappingInfo.GetRefTable(SingletonHolders.ItemAccessor.GetMapping(item)));
                                     // The lookup table's Id is an int primary key; its last flag
                                     // is set to true, while Value takes the attribute's own type
                                     // and size.
-                                    ColumnSchema emidcol = new ColumnSchema("Id", "int", false, null, true);
-                                    SingletonHolders.ListAccessor.Add(em.Columns, emidcol);
-                                    SingletonHolders.ListAccessor.Add(em.Columns, idcol);
-                                    SingletonHolders.PrimaryKeyWriter.SetPrimaryKey(em, emidcol);
+                                    ColumnSchema lookupIdColumn = new ColumnSchema("Id", "int", false, null, true);
+                                    SingletonHolders.ListAccessor.Add(lookupTable.Columns, lookupIdColumn);
+                                    SingletonHolders.ListAccessor.Add(lookupTable.Columns, valueColumn);
+                                    SingletonHolders.PrimaryKeyWriter.SetPrimaryKey(lookupTable, lookupIdColumn);
                                 }
                                 // The column in the owning table is nullable unless the attribute
                                 // is required, and it is always int so that it matches the lookup
                                 // Id.
                                 col = new ColumnSchema(SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(item)), "int", (SingletonHolders.ItemAccessor.IsRequired(item) != true), null, false);
                                 if ((updateType == DBStructure.AttributeUpdType.CreateTable)) {
-                                    SingletonHolders.ListAccessor.Add(entity.Columns, col);
+                                    SingletonHolders.ListAccessor.Add(table.Columns, col);
                                 }
                                 else if ((updateType == DBStructure.AttributeUpdType.AddAttribute)) {
-                                    SingletonHolders.ListAccessor.Add(entity.AddedColumns, col);
+                                    SingletonHolders.ListAccessor.Add(table.AddedColumns, col);
                                 }
                                 else if ((updateType == DBStructure.AttributeUpdType.ConvertToRefTable)) {
                                     // A convert request does not add the column directly; it
                                     // records the lookup table name together with the new column
                                     // so the existing values can be moved into the lookup table.
                                     RefTableLink reftable = new RefTableLink();
-                                    reftable.Name = SingletonHolders.TableAccessor.GetName(em);
+                                    reftable.Name = SingletonHolders.TableAccessor.GetName(lookupTable);
                                     reftable.Column = col;
-                                    SingletonHolders.ListAccessor.Add(entity.RefTables, reftable);
+                                    SingletonHolders.ListAccessor.Add(table.RefTables, reftable);
                                 }
                                 // For all three handled kinds the foreign key to the lookup
                                 // table's Id is added, and the return skips the plain-column path
                                 // below.
-                                SingletonHolders.ListAccessor.Add(entity.ForeignKeys, new ForeignKeyRelation(SingletonHolders.NameBuilder.BuildForeignKeyName(SingletonHolders.TableAccessor.GetName(em), SingletonHolders.TableAccessor.GetName(entity), col.Name), SingletonHolders.TableAccessor.GetName(em), SingletonHolders.TableAccessor.GetOwner(em), "Id", col.Name, false));
+                                SingletonHolders.ListAccessor.Add(table.ForeignKeys, new ForeignKeyRelation(SingletonHolders.NameBuilder.BuildForeignKeyName(SingletonHolders.TableAccessor.GetName(lookupTable), SingletonHolders.TableAccessor.GetName(table), col.Name), SingletonHolders.TableAccessor.GetName(lookupTable), SingletonHolders.TableAccessor.GetOwner(lookupTable), "Id", col.Name, false));
                                 return;
                             }
                         }
@@ -191,28 +191,28 @@ namespace SchemaXml {
                             // flag says, and it becomes the table's single-column key.
                             if ((SingletonHolders.ItemAccessor.IsPrimaryKey(item) == true)) {
                                 SingletonHolders.ColumnWriter.SetNullable(col, false);
-                                SingletonHolders.PrimaryKeyWriter.SetPrimaryKey(entity, col);
+                                SingletonHolders.PrimaryKeyWriter.SetPrimaryKey(table, col);
                             }
                             if ((SingletonHolders.AttributeAccessor.GetReference(att) != null)) {
-                                col.Relation = new ColumnRelation(SingletonHolders.NameBuilder.BuildRelationName(SingletonHolders.TableAccessor.GetName(entity), col.Name), SingletonHolders.ReferenceAccessor.GetTarget(SingletonHolders.AttributeAccessor.GetReference(att)));
+                                col.Relation = new ColumnRelation(SingletonHolders.NameBuilder.BuildRelationName(SingletonHolders.TableAccessor.GetName(table), col.Name), SingletonHolders.ReferenceAccessor.GetTarget(SingletonHolders.AttributeAccessor.GetReference(att)));
                             }
                             // Each change kind goes to its own collection of the table, so one
                             // node can carry created, added, altered and dropped columns together.
                             // Any other kind leaves the column unused.
                             if ((updateType == DBStructure.AttributeUpdType.CreateTable)) {
-                                SingletonHolders.ListAccessor.Add(entity.Columns, col);
+                                SingletonHolders.ListAccessor.Add(table.Columns, col);
                                 return;
                             }
                             else if ((updateType == DBStructure.AttributeUpdType.AddAttribute)) {
-                                SingletonHolders.ListAccessor.Add(entity.AddedColumns, col);
+                                SingletonHolders.ListAccessor.Add(table.AddedColumns, col);
                                 return;
                             }
                             else if ((updateType == DBStructure.AttributeUpdType.AlterAttribute)) {
-                                SingletonHolders.ListAccessor.Add(entity.AlteredColumns, col);
+                                SingletonHolders.ListAccessor.Add(table.AlteredColumns, col);
                                 return;
                             }
                             else if ((updateType == DBStructure.AttributeUpdType.DropAttribute)) {
-                                SingletonHolders.ListAccessor.Add(entity.DroppedColumns, col);
+                                SingletonHolders.ListAccessor.Add(table.DroppedColumns, col);
                                 return;
                             }
                         }
@@ -224,22 +224,22 @@ namespace SchemaXml {
                                     || (updateType == DBStructure.AttributeUpdType.AddAttribute)) 
                                     || (updateType == DBStructure.AttributeUpdType.ConvertToRefTable)) 
                                     || (updateType == DBStructure.AttributeUpdType.DropAttribute))) {
-                            ForeignKeyColumn pr = ((ForeignKeyColumn)(item));
-                            ColumnDefinition idatt = SingletonHolders.KeyAccessor.GetIdAttribute(SingletonHolders.ReferenceAccessor.GetTargetEntity(pr));
-                            RelationSpec ref_table = SingletonHolders.MappingAccessor.GetTable(SingletonHolders.EntityMappingAccessor.GetMapping(SingletonHolders.ReferenceAccessor.GetTargetEntity(pr)));
+                            ForeignKeyColumn reference = ((ForeignKeyColumn)(item));
+                            ColumnDefinition idatt = SingletonHolders.KeyAccessor.GetIdAttribute(SingletonHolders.ReferenceAccessor.GetTargetEntity(reference));
+                            RelationSpec ref_table = SingletonHolders.MappingAccessor.GetTable(SingletonHolders.EntityMappingAccessor.GetMapping(SingletonHolders.ReferenceAccessor.GetTargetEntity(reference)));
                             if ((att_exists != true)) {
                                 // The foreign-key column copies the data type and size settings of
                                 // the target entity's id, so both sides of the key match.
                                 ColumnSchema col = new ColumnSchema(SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(item)), SingletonHolders.AttributeAccessor.GetDataType(idatt), (SingletonHolders.ItemAccessor.IsRequired(item) != true), null, updateType, false);
                                 SingletonHolders.ColumnSettings.Apply(col, idatt);
                                 if ((updateType == DBStructure.AttributeUpdType.CreateTable)) {
-                                    SingletonHolders.ListAccessor.Add(entity.Columns, col);
+                                    SingletonHolders.ListAccessor.Add(table.Columns, col);
                                 }
                                 else if ((updateType == DBStructure.AttributeUpdType.AddAttribute)) {
-                                    SingletonHolders.ListAccessor.Add(entity.AddedColumns, col);
+                                    SingletonHolders.ListAccessor.Add(table.AddedColumns, col);
                                 }
                                 else if ((updateType == DBStructure.AttributeUpdType.DropAttribute)) {
-                                    SingletonHolders.ListAccessor.Add(entity.DroppedColumns, col);
+                                    SingletonHolders.ListAccessor.Add(table.DroppedColumns, col);
                                 }
                             }
                             // A drop records the foreign key to remove, marked by the final true
@@ -248,24 +248,24 @@ namespace SchemaXml {
                             // with no mapped table gets no key either way.
                             if ((updateType == DBStructure.AttributeUpdType.DropAttribute)) {
                                 if (((SingletonHolders.RelationAccessor.IsEmpty(ref_table) != true) 
-                                            && (SingletonHolders.KeyFinder.FindDroppedForeignKey(entity, SingletonHolders.RelationAccessor.GetTableName(ref_table), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(idatt)), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(pr))) == null))) {
-                                    SingletonHolders.ListAccessor.Add(entity.DroppedForeignKeys, new ForeignKeyRelation(SingletonHolders.NameBuilder.BuildForeignKeyName(SingletonHolders.RelationAccessor.GetTableName(ref_table), SingletonHolders.RelationAccessor.GetTableName(SingletonHolders.MappingInfo.GetTable(SingletonHolders.ItemAccessor.GetMapping(pr))), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(pr))), SingletonHolders.RelationAccessor.GetTableName(ref_table), SingletonHolders.RelationAccessor.GetOwner(ref_table), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(idatt)), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(pr)), true));
+                                            && (SingletonHolders.KeyFinder.FindDroppedForeignKey(table, SingletonHolders.RelationAccessor.GetTableName(ref_table), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(idatt)), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(reference))) == null))) {
+                                    SingletonHolders.ListAccessor.Add(table.DroppedForeignKeys, new ForeignKeyRelation(SingletonHolders.NameBuilder.BuildForeignKeyName(SingletonHolders.RelationAccessor.GetTableName(ref_table), SingletonHolders.RelationAccessor.GetTableName(SingletonHolders.MappingInfo.GetTable(SingletonHolders.ItemAccessor.GetMapping(reference))), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(reference))), SingletonHolders.RelationAccessor.GetTableName(ref_table), SingletonHolders.RelationAccessor.GetOwner(ref_table), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(idatt)), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(reference)), true));
                                 }
                             }
                             else if (((SingletonHolders.RelationAccessor.IsEmpty(ref_table) != true) 
-                                        && (SingletonHolders.KeyFinder.FindForeignKey(entity, SingletonHolders.RelationAccessor.GetTableName(ref_table), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(idatt)), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(pr))) == null))) {
-                                SingletonHolders.ListAccessor.Add(entity.ForeignKeys, new ForeignKeyRelation(SingletonHolders.NameBuilder.BuildForeignKeyName(SingletonHolders.RelationAccessor.GetTableName(ref_table), SingletonHolders.RelationAccessor.GetTableName(SingletonHolders.MappingInfo.GetTable(SingletonHolders.ItemAccessor.GetMapping(pr))), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(pr))), SingletonHolders.RelationAccessor.GetTableName(ref_table), SingletonHolders.RelationAccessor.GetOwner(ref_table), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(idatt)), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(pr)), false));
+                                        && (SingletonHolders.KeyFinder.FindForeignKey(table, SingletonHolders.RelationAccessor.GetTableName(ref_table), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(idatt)), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(reference))) == null))) {
+                                SingletonHolders.ListAccessor.Add(table.ForeignKeys, new ForeignKeyRelation(SingletonHolders.NameBuilder.BuildForeignKeyName(SingletonHolders.RelationAccessor.GetTableName(ref_table), SingletonHolders.RelationAccessor.GetTableName(SingletonHolders.MappingInfo.GetTable(SingletonHolders.ItemAccessor.GetMapping(reference))), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(reference))), SingletonHolders.RelationAccessor.GetTableName(ref_table), SingletonHolders.RelationAccessor.GetOwner(ref_table), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(idatt)), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(reference)), false));
                             }
                             // On table creation, a computed attribute on the target whose source
                             // is this reference and whose target is this reference's entity makes
                             // the referenced id available through this column; only the first
                             // match is used.
                             if ((updateType == DBStructure.AttributeUpdType.CreateTable)) {
-                                foreach (SchemaItem att in SingletonHolders.EnumerableHelper.ToEnumerable(SingletonHolders.EntityItems.GetAttributes(SingletonHolders.ReferenceAccessor.GetTargetEntity(pr)))) {
+                                foreach (SchemaItem att in SingletonHolders.EnumerableHelper.ToEnumerable(SingletonHolders.EntityItems.GetAttributes(SingletonHolders.ReferenceAccessor.GetTargetEntity(reference)))) {
                                     if (((SingletonHolders.ItemAccessor.IsComputed(att) == true) 
-                                                && ((SingletonHolders.TextComparer.AreEqual(SingletonHolders.ItemAccessor.GetName(SingletonHolders.ComputedAccessor.GetSource(((ComputedColumn)(att)))), SingletonHolders.ItemAccessor.GetName(pr)) == true) 
-                                                && (SingletonHolders.TextComparer.AreEqual(SingletonHolders.EntityAccessor.GetEntityName(SingletonHolders.ReferenceAccessor.GetTargetEntity(((ComputedColumn)(att)))), SingletonHolders.EntityAccessor.GetEntityName(SingletonHolders.ReferenceTarget.GetReferencedEntity(pr))) == true)))) {
-                                        SingletonHolders.LinkedColumnWriter.AddLinkedColumn(entity, SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(pr)), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(SingletonHolders.KeyAccessor.GetIdAttribute(SingletonHolders.ReferenceTarget.GetReferencedEntity(pr)))), (SingletonHolders.ItemAccessor.IsRequired(item) != true));
+                                                && ((SingletonHolders.TextComparer.AreEqual(SingletonHolders.ItemAccessor.GetName(SingletonHolders.ComputedAccessor.GetSource(((ComputedColumn)(att)))), SingletonHolders.ItemAccessor.GetName(reference)) == true) 
+                                                && (SingletonHolders.TextComparer.AreEqual(SingletonHolders.EntityAccessor.GetEntityName(SingletonHolders.ReferenceAccessor.GetTargetEntity(((ComputedColumn)(att)))), SingletonHolders.EntityAccessor.GetEntityName(SingletonHolders.ReferenceTarget.GetReferencedEntity(reference))) == true)))) {
+                                        SingletonHolders.LinkedColumnWriter.AddLinkedColumn(table, SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(reference)), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(SingletonHolders.KeyAccessor.GetIdAttribute(SingletonHolders.ReferenceTarget.GetReferencedEntity(reference)))), (SingletonHolders.ItemAccessor.IsRequired(item) != true));
                                         return;
                                     }
                                 }
@@ -278,15 +278,15 @@ namespace SchemaXml {
                         // attribute is required.
                         ColumnSchema col = new ColumnSchema(SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(item)), "int", (SingletonHolders.ItemAccessor.IsRequired(item) != true), null, updateType, false);
                         if ((updateType == DBStructure.AttributeUpdType.CreateTable)) {
-                            SingletonHolders.ListAccessor.Add(entity.Columns, col);
+                            SingletonHolders.ListAccessor.Add(table.Columns, col);
                             return;
                         }
                         else if ((updateType == DBStructure.AttributeUpdType.AddAttribute)) {
-                            SingletonHolders.ListAccessor.Add(entity.AddedColumns, col);
+                            SingletonHolders.ListAccessor.Add(table.AddedColumns, col);
                             return;
                         }
                         else if ((updateType == DBStructure.AttributeUpdType.DropAttribute)) {
-                            SingletonHolders.ListAccessor.Add(entity.DroppedColumns, col);
+                            SingletonHolders.ListAccessor.Add(table.DroppedColumns, col);
                             return;
                         }
                     }
@@ -296,9 +296,9 @@ namespace SchemaXml {
                     // A computed attribute is written against the table of the reference it is
                     // based on, not its own table. The link column joins that reference's column
                     // to the id of the referenced entity.
-                    ComputedColumn mattribute = (item as ComputedColumn);
-                    if ((mattribute != null)) {
-                        SingletonHolders.LinkedColumnWriter.AddLinkedColumn(SingletonHolders.TableFinder.GetOrAddTable(node, SingletonHolders.MappingInfo.GetTable(SingletonHolders.ItemAccessor.GetMapping(SingletonHolders.ComputedAccessor.GetSource(mattribute)))), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(SingletonHolders.ComputedAccessor.GetSource(mattribute))), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(SingletonHolders.KeyAccessor.GetIdAttribute(SingletonHolders.ReferenceTarget.GetReferencedEntity(SingletonHolders.ComputedAccessor.GetSource(mattribute))))), (SingletonHolders.ItemAccessor.IsRequired(SingletonHolders.ComputedAccessor.GetSource(mattribute)) != true));
+                    ComputedColumn computed = (item as ComputedColumn);
+                    if ((computed != null)) {
+                        SingletonHolders.LinkedColumnWriter.AddLinkedColumn(SingletonHolders.TableFinder.GetOrAddTable(node, SingletonHolders.MappingInfo.GetTable(SingletonHolders.ItemAccessor.GetMapping(SingletonHolders.ComputedAccessor.GetSource(computed)))), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(SingletonHolders.ComputedAccessor.GetSource(computed))), SingletonHolders.MappingInfo.GetColumnName(SingletonHolders.ItemAccessor.GetMapping(SingletonHolders.KeyAccessor.GetIdAttribute(SingletonHolders.ReferenceTarget.GetReferencedEntity(SingletonHolders.ComputedAccessor.GetSource(computed))))), (SingletonHolders.ItemAccessor.IsRequired(SingletonHolders.ComputedAccessor.GetSource(computed)) != true));
                     }
                 }
             }
@@ -345,9 +345,9 @@ namespace SchemaXml {
                 // A new list replaces the previous one rather than clearing it, so any other
                 // holder of the old list keeps the old entries.
                 table.PrimaryKey.Columns = new System.Collections.ArrayList(1);
-                KeyEntry ftt = new KeyEntry();
-                ftt.Name = column.Name;
-                SingletonHolders.ListAccessor.Add(table.PrimaryKey.Columns, ftt);
+                KeyEntry entry = new KeyEntry();
+                entry.Name = column.Name;
+                SingletonHolders.ListAccessor.Add(table.PrimaryKey.Columns, entry);
             }
         }
         
