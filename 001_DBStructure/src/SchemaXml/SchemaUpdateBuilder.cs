@@ -46,7 +46,7 @@ namespace SchemaXml {
                         }
                     }
                 }
-                IEnumerator<SchemaItem> enumerator = ((IEnumerable<SchemaItem>)(SingletonHolders.EntityItems.GetAttributes(entity))).GetEnumerator();
+                IEnumerator<SchemaItem> enumerator = SingletonHolders.EntityItems.GetAttributes(entity).GetEnumerator();
                 try {
                     while (SingletonHolders.EnumerableHelper.MoveNext(enumerator)) {
                         SchemaItem item = enumerator.Current;
