@@ -5,7 +5,7 @@ namespace Views {
     public string
       Text;
 
-    public new static ViewNode FromXmlNode(XmlNode X) {
+    public static ViewNode FromXmlNode(XmlNode X) {
       // Null or non-View elements yield null rather than throwing.
       if (X==null||
         XMLA.Name(X)!="View"
