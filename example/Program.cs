@@ -34,7 +34,7 @@ static class Program
 
     static void Main()
     {
-        Console.WriteLine("== 001 DBStructure: schema-update XML and views ==");
+        Console.WriteLine("== DBStructure: schema-update XML and views ==");
         RelationSpec persons = Table("PERSONS"), documents = Table("DOCUMENTS"), invoices = Table("INVOICES");
         var person = new EntityDefinition { Name = "Person" };
         person.Mapping.Table = persons;
@@ -75,7 +75,7 @@ static class Program
         Console.WriteLine("View read back: " + read.Name + " / " + read.Text + "; equal: " + view.IsEqualTo(read));
         Console.WriteLine();
 
-        Console.WriteLine("== 002 FiasClient: the module's hooks, called as the host calls them ==");
+        Console.WriteLine("== FiasClient: the module's hooks, called as the host calls them ==");
         var runtime = new VirtualCanvas.Expressions.Runtime();
         var module = new FiasClientModule(new VirtualCanvas.Common.ModuleStarter(runtime));
         module.OnPreServiceManagerInit();
@@ -92,7 +92,7 @@ static class Program
         Console.WriteLine("Handler tied to this module: " + (handler.Module == module));
         Console.WriteLine();
 
-        Console.WriteLine("== 003 Changesets: commands and records ==");
+        Console.WriteLine("== Changesets: commands and records ==");
         var commands = new b20f4e5d375747b9acb9c290e70498fb.__n98a0415e9bf074057835bfa8();
         var changesets = new ChangesetRecord();
         changesets.AddCommands(commands, null, "view", new f6fd243b49394dd8b7d3f8ef8e61a147.ce80787a4ca44d17a19f60d297a215bc());
@@ -112,7 +112,7 @@ static class Program
         }
         Console.WriteLine();
 
-        Console.WriteLine("== 004 FOMScommons: FileStreamList ==");
+        Console.WriteLine("== FOMScommons: FileStreamList ==");
         using (var people = new FileStreamList<Person>("people"))
         {
             people.Add(new Person { Name = "Anna", Age = 34 });
